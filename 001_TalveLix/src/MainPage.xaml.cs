@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TalveLix.Data;
-using TalveLix.models;
+using TalveLix.Models;
 
 namespace TalveLix
 {
@@ -40,6 +40,27 @@ namespace TalveLix
         private Button btnCircoli;
         private MyView view_menu;
         private Loading loading;
+
+        public void SetTitoloNavBar(string titolo)
+        {
+            l_titolo.Text = titolo;
+        }
+
+        public void SetUrl(string url)
+        {
+            web_view.Source = url;
+            Mostra(web_view);
+        }
+
+        /// <summary>
+        /// Shows one of the body views (web view, card or home) and hides the other two.
+        /// </summary>
+        private void Mostra(View vista)
+        {
+            web_view.IsVisible = vista == web_view;
+            scrollTessera.IsVisible = vista == scrollTessera;
+            scrollHome.IsVisible = vista == scrollHome;
+        }
 
         /// <summary>
         /// The cast throws InvalidCastException if the resource is not a string. A missing key

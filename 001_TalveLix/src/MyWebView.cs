@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace TalveLix
+{
+    public class MyWebView : WebView
+    {
+    }
+}
