@@ -1,7 +1,9 @@
+using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TalveLix.Data;
 using TalveLix.Models;
+using TalveLix.Utility;
 
 namespace TalveLix
 {
@@ -40,6 +42,94 @@ namespace TalveLix
         private Button btnCircoli;
         private MyView view_menu;
         private Loading loading;
+        private string titolo_home;
+
+        public MainPage()
+        {
+            InitializeComponent();
+
+            view_menu.pageContent = this;
+            titolo_home = l_titolo.Text;
+
+            TapGestureRecognizer tapMenu = new TapGestureRecognizer();
+            tapMenu.Tapped += ImgMenu_Tapped;
+            img_menu.GestureRecognizers.Add(tapMenu);
+            TapGestureRecognizer tapHome = new TapGestureRecognizer();
+            tapHome.Tapped += ImgHome_Tapped;
+            img_home.GestureRecognizers.Add(tapHome);
+            btnProfilo.Clicked += Button_Clicked;
+            btnTessera.Clicked += Button_Clicked;
+            btnStorico.Clicked += Button_Clicked;
+            btnCircoli.Clicked += Button_Clicked;
+
+            CaricaProfilo();
+        }
+
+        /// <summary>
+        /// Loads the profile from the server; the loading overlay stays until the page is filled.
+        /// </summary>
+        private async void CaricaProfilo()
+        {
+            loading.IsVisible = true;
+            RootObject profilo = await new RestService().GetProfilo();
+
+            view_menu.Init(profilo);
+            Tessera tessera = profilo.tessera;
+            l_nome_tessera.Text = tessera.nome;
+            l_annoTesseramento.Text = tessera.anno;
+            img_barcode.Source = Sistema.URL_DOMINIO + tessera.barcode;
+            l_numeroTessera.Text = tessera.numero;
+            Image img_tessera = tessera.verticale ? img_tessera_verticale : img_tessera_orizzontale;
+            img_tessera.Source = Sistema.URL_DOMINIO + tessera.immagine;
+            img_tessera.IsVisible = true;
+            l_dataNascita.Text = tessera.data_nascita;
+            l_regione.Text = tessera.regione;
+            l_diocesi.Text = tessera.diocesi;
+            l_circolo.Text = tessera.circolo;
+            l_nome_home.Text = tessera.nome;
+            l_numeroTessera_home.Text = tessera.numero;
+
+            Mostra(scrollHome);
+            loading.IsVisible = false;
+        }
+
+        void ImgMenu_Tapped(object sender, EventArgs e)
+        {
+            view_menu.MenuVisible = true;
+        }
+
+        void ImgHome_Tapped(object sender, EventArgs e)
+        {
+            SetTitoloNavBar(titolo_home);
+            Mostra(scrollHome);
+        }
+
+        /// <summary>
+        /// Shared by the four home buttons, told apart by their ClassId.
+        /// </summary>
+        void Button_Clicked(object sender, EventArgs e)
+        {
+            Button bottone = (Button)sender;
+            string pagina;
+            switch (bottone.ClassId)
+            {
+                case "btnTessera":
+                    Mostra(scrollTessera);
+                    return;
+                case "btnProfilo":
+                    pagina = Sistema.URL_PROFILO_UTENTE;
+                    break;
+                case "btnStorico":
+                    pagina = Sistema.URL_STORICO_TESSERE;
+                    break;
+                default:
+                    pagina = Sistema.URL_MAPPA_CIRCOLI;
+                    break;
+            }
+
+            SetTitoloNavBar(bottone.Text);
+            SetUrl(Sistema.URL_DOMINIO + pagina);
+        }
 
         public void SetTitoloNavBar(string titolo)
         {
