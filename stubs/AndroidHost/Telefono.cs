@@ -45,10 +45,11 @@ namespace AndroidHost
                 bottone.SendClicked();
             else
             {
-                while (elemento != null && !(elemento is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
-                    elemento = elemento.Parent;
-                foreach (TapGestureRecognizer tocco in ((View)elemento)?.GestureRecognizers.OfType<TapGestureRecognizer>() ?? Enumerable.Empty<TapGestureRecognizer>())
-                    tocco.SendTapped((View)elemento);
+                View vista = elemento as View;
+                while (vista != null && !vista.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                    vista = vista.Parent as View;
+                foreach (TapGestureRecognizer tocco in vista?.GestureRecognizers.OfType<TapGestureRecognizer>() ?? Enumerable.Empty<TapGestureRecognizer>())
+                    tocco.SendTapped(vista);
             }
             return Schermo();
         }
