@@ -48,11 +48,9 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
-        public Application Application { get; private set; }
-
+        // The host's screen shows Application.Current.MainPage, which new App() has already set.
         protected void LoadApplication(Application application)
         {
-            Application = application;
         }
     }
 }

@@ -24,21 +24,26 @@ namespace AndroidHost
             new MainActivity().PerformCreate(null);
         }
 
-        /// <summary>What the screen shows once no visible spinner runs (10 s at most, as a person waits).</summary>
-        public string Schermo()
+        /// <summary>Runs the main loop until no visible spinner runs (10 s at most, as a person waits).</summary>
+        void Attendi()
         {
             Stopwatch orologio = Stopwatch.StartNew();
             do
                 ciclo.Esegui(TimeSpan.FromMilliseconds(20));
             while (Visibili().OfType<ActivityIndicator>().Any(a => a.IsRunning) && orologio.Elapsed.TotalSeconds < 10);
+        }
 
+        /// <summary>What the screen shows once it has settled.</summary>
+        public string Schermo()
+        {
+            Attendi();
             return string.Join(Environment.NewLine, Visibili().Select(Riga).Where(r => r != null));
         }
 
         /// <summary>Taps the first visible element whose ClassId or text is x, then returns the screen.</summary>
         public string Tap(string x)
         {
-            Schermo();
+            Attendi();
             Element elemento = Visibili().FirstOrDefault(e => e.ClassId == x || Testo(e) == x)
                 ?? throw new ArgumentException("nothing visible is " + x);
             if (elemento is Button bottone)
