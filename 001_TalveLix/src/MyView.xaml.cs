@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -51,15 +52,13 @@ namespace TalveLix
             }
             set
             {
-                // The view is made visible before the fade starts, and visibility is set to the
-                // final value right after. The fade is not awaited.
+                // The view is made visible before the fade starts, and hidden once the fade-out
+                // ends, unless the menu was opened again meanwhile, which cancels that fade.
                 this.IsVisible = true;
                 if (value)
                     this.FadeTo(1, 300);
                 else
-                    this.FadeTo(0, 300);
-
-                this.IsVisible = value;
+                    this.FadeTo(0, 300).ContinueWith(annullata => { if (!annullata.Result) this.IsVisible = value; }, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
 
@@ -70,71 +69,71 @@ namespace TalveLix
         {
             this.oggetto = oggetto;
 
-            if (!string.IsNullOrWhiteSpace(TalveLix.Utility.Sistema.URL_DOMINIO + oggetto.top_menu.profilo.logo))
+            if (!string.IsNullOrWhiteSpace(oggetto.top_menu.profilo.logo))
             {
                 img_logo.Source = TalveLix.Utility.Sistema.URL_DOMINIO + oggetto.top_menu.profilo.logo;
             }
 
-            // Links are sorted by enabled with OrderBy, which is a stable sort, so links that
-            // share the same enabled value keep their profile order. Slot N always shows the link
-            // at position N of this sorted list.
-            List<TalveLix.Models.Link> lista_link = oggetto.top_menu.profilo.link.OrderBy(x => x.enabled).ToList();
+            // Links are sorted by enabled with OrderByDescending, which is a stable sort, so the
+            // enabled links come first in their profile order. Slot N always shows the link at
+            // position N of this sorted list, when the profile has that many links.
+            List<TalveLix.Models.Link> lista_link = oggetto.top_menu.profilo.link.OrderByDescending(x => x.enabled).ToList();
             //Prendo i primi dieci in ordine
-            if (lista_link[0].enabled)
+            if (lista_link.Count > 0 && lista_link[0].enabled)
             {
                 l_menu_1.Text = lista_link[0].label.ToUpper();
                 blocco_1.IsVisible = true;
             }
 
-            if (lista_link[1].enabled)
+            if (lista_link.Count > 1 && lista_link[1].enabled)
             {
                 l_menu_2.Text = lista_link[1].label.ToUpper();
                 blocco_2.IsVisible = true;
             }
 
-            if (lista_link[2].enabled)
+            if (lista_link.Count > 2 && lista_link[2].enabled)
             {
                 l_menu_3.Text = lista_link[2].label.ToUpper();
                 blocco_3.IsVisible = true;
             }
 
-            if (lista_link[3].enabled)
+            if (lista_link.Count > 3 && lista_link[3].enabled)
             {
                 l_menu_4.Text = lista_link[3].label.ToUpper();
                 blocco_4.IsVisible = true;
             }
 
-            if (lista_link[4].enabled)
+            if (lista_link.Count > 4 && lista_link[4].enabled)
             {
                 l_menu_5.Text = lista_link[4].label.ToUpper();
                 blocco_5.IsVisible = true;
             }
 
-            if (lista_link[5].enabled)
+            if (lista_link.Count > 5 && lista_link[5].enabled)
             {
                 l_menu_6.Text = lista_link[5].label.ToUpper();
                 blocco_6.IsVisible = true;
             }
 
-            if (lista_link[6].enabled)
+            if (lista_link.Count > 6 && lista_link[6].enabled)
             {
                 l_menu_7.Text = lista_link[6].label.ToUpper();
                 blocco_7.IsVisible = true;
             }
 
-            if (lista_link[7].enabled)
+            if (lista_link.Count > 7 && lista_link[7].enabled)
             {
                 l_menu_8.Text = lista_link[7].label.ToUpper();
                 blocco_8.IsVisible = true;
             }
 
-            if (lista_link[8].enabled)
+            if (lista_link.Count > 8 && lista_link[8].enabled)
             {
                 l_menu_9.Text = lista_link[8].label.ToUpper();
                 blocco_9.IsVisible = true;
             }
 
-            if (lista_link[9].enabled)
+            if (lista_link.Count > 9 && lista_link[9].enabled)
             {
                 l_menu_10.Text = lista_link[9].label.ToUpper();
                 blocco_10.IsVisible = true;
@@ -157,7 +156,7 @@ namespace TalveLix
                 // The list is sorted again with the same key on every tap, so blocco_N maps to the
                 // same link that Init placed in slot N. Both places must keep the same ordering,
                 // or a tapped label would open a different link.
-                List<TalveLix.Models.Link> lista_link = oggetto.top_menu.profilo.link.OrderBy(x => x.enabled).ToList();
+                List<TalveLix.Models.Link> lista_link = oggetto.top_menu.profilo.link.OrderByDescending(x => x.enabled).ToList();
                 string link = "";
 
                 if (nome_blocco.Equals("blocco_1"))

@@ -63,10 +63,17 @@ namespace AndroidHost
     {
         Timer timer;
 
+        /// <summary>Whether an animation runs.</summary>
+        public bool Attivo => timer != null;
+
         protected override void EnableTimer() =>
             timer = new Timer(_ => Device.BeginInvokeOnMainThread(() => SendSignals()), null, 0, 16);
 
-        protected override void DisableTimer() => timer?.Dispose();
+        protected override void DisableTimer()
+        {
+            timer?.Dispose();
+            timer = null;
+        }
     }
 
     public class RisorseDiSistema : ISystemResourcesProvider

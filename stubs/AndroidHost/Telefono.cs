@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TalveLix.Droid;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace AndroidHost
 {
@@ -24,13 +25,14 @@ namespace AndroidHost
             new MainActivity().PerformCreate(null);
         }
 
-        /// <summary>Runs the main loop until no visible spinner runs (10 s at most, as a person waits).</summary>
+        /// <summary>Runs the main loop until no visible spinner or animation runs (10 s at most, as a person waits).</summary>
         void Attendi()
         {
             Stopwatch orologio = Stopwatch.StartNew();
             do
                 ciclo.Esegui(TimeSpan.FromMilliseconds(20));
-            while (Visibili().OfType<ActivityIndicator>().Any(a => a.IsRunning) && orologio.Elapsed.TotalSeconds < 10);
+            while ((Visibili().OfType<ActivityIndicator>().Any(a => a.IsRunning) || Ticker.Default is Ticchettio t && t.Attivo)
+                && orologio.Elapsed.TotalSeconds < 10);
         }
 
         /// <summary>What the screen shows once it has settled.</summary>

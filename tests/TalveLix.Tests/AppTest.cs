@@ -12,12 +12,13 @@ using Xunit;
 
 /// <summary>
 /// The app started as Android starts it (MainActivity on the host stand-in), against a profile
-/// served here: ten links, the 3rd, 6th and 9th disabled, the 4th with no url.
+/// served here: ten links unless a test asks for another number, every third disabled, the 4th with no url.
 /// </summary>
 public class AppTest
 {
     static readonly string Dominio = Server();
     static bool verticale;
+    static int voci;
 
     static string Server()
     {
@@ -51,7 +52,7 @@ public class AppTest
             profilo = new
             {
                 logo = "img/logo.png",
-                link = Enumerable.Range(1, 10).Select(n => new
+                link = Enumerable.Range(1, voci).Select(n => new
                 {
                     label = "Voce " + n,
                     url = n == 4 ? "" : $"pagine/voce{n}.html",
@@ -68,9 +69,10 @@ public class AppTest
         }
     });
 
-    static Telefono Avvia(bool tesseraVerticale = false)
+    static Telefono Avvia(bool tesseraVerticale = false, int numeroVoci = 10)
     {
         verticale = tesseraVerticale;
+        voci = numeroVoci;
         return new Telefono(Dominio);
     }
 
@@ -85,24 +87,27 @@ public class AppTest
         Assert.Contains("Button [btnTessera]: TESSERA VIRTUALE", schermo);
     }
 
-    [Fact]
-    public void MenuShowsEnabledLinksAndOpensThem()
+    [Theory]
+    [InlineData(10, 5)]
+    [InlineData(4, 2)]
+    [InlineData(13, 13)]
+    public void MenuShowsEnabledLinksAndOpensThem(int numeroVoci, int aperta)
     {
-        Telefono telefono = Avvia();
+        Telefono telefono = Avvia(numeroVoci: numeroVoci);
 
         string[] menu = Righe(telefono.Tap("img_menu"));
         Assert.Contains($"Image: {Dominio}img/logo.png", menu);
-        Assert.Equal(new[] { "VOCE 1", "VOCE 2", "VOCE 4", "VOCE 5", "VOCE 7", "VOCE 8", "VOCE 10" },
+        Assert.Equal(Enumerable.Range(1, numeroVoci).Where(n => n % 3 != 0).Select(n => "VOCE " + n),
             menu.Where(r => r.StartsWith("Label: VOCE")).Select(r => r.Substring(7)));
 
-        string[] pagina = Righe(telefono.Tap("VOCE 5"));
-        Assert.Equal(new[] { "Image: menu", "Label: Titolo 5", "Image: home",
-            $"WebView: {Dominio}pagine/voce5.html \"/pagine/voce5.html\"" }, pagina);
+        string[] pagina = Righe(telefono.Tap("VOCE " + aperta));
+        Assert.Equal(new[] { "Image: menu", "Label: Titolo " + aperta, "Image: home",
+            $"WebView: {Dominio}pagine/voce{aperta}.html \"/pagine/voce{aperta}.html\"" }, pagina);
 
         telefono.Tap("img_menu");
         string[] senzaUrl = Righe(telefono.Tap("VOCE 4"));
         Assert.Equal("Label: Titolo 4", senzaUrl[1]);
-        Assert.Equal($"WebView: {Dominio}pagine/voce5.html \"/pagine/voce5.html\"", senzaUrl[3]);
+        Assert.Equal(pagina[3], senzaUrl[3]);
 
         telefono.Tap("img_menu");
         Assert.DoesNotContain(Righe(telefono.Tap("ContentSilver")), r => r.StartsWith("Label: VOCE"));
