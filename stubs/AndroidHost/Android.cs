@@ -1,4 +1,4 @@
-// Stand-in for the Android types and the Xamarin.Forms Android platform that 002_TalveLixDroid
+// Stand-in for the Android types and the Xamarin.Forms Android platform that TalveLix.Droid
 // calls (called members only), so that its MainActivity starts here as on a phone.
 using System;
 
